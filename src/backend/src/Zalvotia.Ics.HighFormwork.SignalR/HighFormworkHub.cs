@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Concurrent;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.SignalR;
+using Volo.Abp.AspNetCore.SignalR;
+
+namespace Zalvotia.Ics.HighFormwork;
+
+public class HighFormworkHub: AbpHub
+{
+    public override async Task OnConnectedAsync()
+    {
+        await base.OnConnectedAsync();
+        await Clients.All.SendAsync("ReceiveHighFormwork", new { time = DateTime.Now.ToString() });
+    }
+    
+    
+    public override async Task OnDisconnectedAsync(Exception exception)
+    {
+        await ClearGroupAsync();
+        _cache.TryRemove(Context.ConnectionId, out _);
+        await base.OnDisconnectedAsync(exception);
+    }
+    
+    
+    //订阅上下文，内存存储
+    static ConcurrentDictionary<string , string[]> _cache = new();
+    
+    private async Task ClearGroupAsync()
+    {
+        var deviceNos = new string[] { };
+        
+        if (_cache.TryGetValue(Context.ConnectionId, out deviceNos) && deviceNos != null && deviceNos.Length>0)
+        {
+            foreach (var no in deviceNos)
+            {
+                await Groups.RemoveFromGroupAsync(Context.ConnectionId, no);
+            }
+        }
+       
+    }
+    
+    
+    public Task Heartbeat(string deviceNo)
+    {
+        return Task.CompletedTask;
+    }
+    
+    
+    /// <summary>
+    /// 订阅设备
+    /// </summary>
+    public async Task Register(string[] deviceNoArr)
+    {
+        //先清除已经注册的
+        await ClearGroupAsync();
+        
+        //通过组来实现多端
+        foreach (var d in deviceNoArr)
+        {
+            await Groups.AddToGroupAsync(Context.ConnectionId, d);
+        }
+        _cache.AddOrUpdate(Context.ConnectionId, deviceNoArr, (ol, ne) => deviceNoArr);
+
+    }
+}
