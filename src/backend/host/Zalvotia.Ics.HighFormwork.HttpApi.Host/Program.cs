@@ -1,0 +1,9 @@
+using Volo.Abp;
+using Zalvotia.Ics.HighFormwork;
+
+var builder = WebApplication.CreateBuilder(args);
+builder.Services.AddApplication<HighFormworkSignalRModule>();
+var app = builder.Build();
+app.UseRouting();
+app.InitializeApplication();
+app.Run();
