@@ -34,11 +34,7 @@ namespace Volo.Abp.Modularity
 namespace Volo.Abp
 {
     public class ServiceConfigurationContext(IServiceCollection services) { public IServiceCollection Services { get; } = services; }
-    public class ApplicationInitializationContext(IApplicationBuilder app)
-    {
-        public IApplicationBuilder GetApplicationBuilder() => app;
-        public IWebHostEnvironment GetEnvironment() => app.ApplicationServices.GetRequiredService<IWebHostEnvironment>();
-    }
+    public class ApplicationInitializationContext(IApplicationBuilder app) { public IApplicationBuilder GetApplicationBuilder() => app; }
     public static class AbpApplicationExtensions
     {
         public static IServiceCollection AddApplication<TModule>(this IServiceCollection services) where TModule : AbpModule

@@ -37,7 +37,6 @@ public class HighFormworkSignalRModule : AbpModule
     public override void OnPostApplicationInitialization(ApplicationInitializationContext context)
     {
         var app = context.GetApplicationBuilder();
-        var env = context.GetEnvironment();
         
         app.UseConfiguredEndpoints(endpoints =>
         {
