@@ -28,9 +28,7 @@ public class HighFormworkHub: AbpHub
     
     private async Task ClearGroupAsync()
     {
-        var deviceNos = new string[] { };
-        
-        if (_cache.TryGetValue(Context.ConnectionId, out deviceNos) && deviceNos != null && deviceNos.Length>0)
+        if (_cache.TryGetValue(Context.ConnectionId, out var deviceNos) && deviceNos != null && deviceNos.Length>0)
         {
             foreach (var no in deviceNos)
             {
