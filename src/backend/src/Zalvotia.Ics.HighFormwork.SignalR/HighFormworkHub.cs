@@ -30,9 +30,9 @@ public class HighFormworkHub: AbpHub
     {
         if (_cache.TryGetValue(Context.ConnectionId, out var deviceNos) && deviceNos != null && deviceNos.Length>0)
         {
-            foreach (var no in deviceNos)
+            foreach (var deviceNo in deviceNos)
             {
-                await Groups.RemoveFromGroupAsync(Context.ConnectionId, no);
+                await Groups.RemoveFromGroupAsync(Context.ConnectionId, deviceNo);
             }
         }
        
@@ -48,17 +48,17 @@ public class HighFormworkHub: AbpHub
     /// <summary>
     /// 订阅设备
     /// </summary>
-    public async Task Register(string[] deviceNoArr)
+    public async Task Register(string[] deviceNos)
     {
         //先清除已经注册的
         await ClearGroupAsync();
         
         //通过组来实现多端
-        foreach (var d in deviceNoArr)
+        foreach (var deviceNo in deviceNos)
         {
-            await Groups.AddToGroupAsync(Context.ConnectionId, d);
+            await Groups.AddToGroupAsync(Context.ConnectionId, deviceNo);
         }
-        _cache.AddOrUpdate(Context.ConnectionId, deviceNoArr, (ol, ne) => deviceNoArr);
+        _cache.AddOrUpdate(Context.ConnectionId, deviceNos, (_, _) => deviceNos);
 
     }
 }
